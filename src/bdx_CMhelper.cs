@@ -211,7 +211,7 @@ public class bdx_CMhelper : MonoBehaviour
 				cm.MoveTo(playcmpos[potindex-1], topos, 0.3f);
 				
 				yield return new WaitForSeconds(time);
-				bdx_SoundHelper.Self.PlaySound("xiazu", bdx_SoundType.deskSound);
+				SoundHelper.Self.PlaySound("xiazu", SoundType.deskSound);
 			}
 			
 		}
@@ -254,7 +254,7 @@ public class bdx_CMhelper : MonoBehaviour
 		Allpotcm[potindex-1].Add(cm);
 		Transform topos = cm.transform;
 		cm.MoveTo(mypos, topos, 0.5f);
-		bdx_SoundHelper.Self.PlaySound("xiazu", bdx_SoundType.deskSound);
+		SoundHelper.Self.PlaySound("xiazu", SoundType.deskSound);
 	}
 
 	/// <summary>
@@ -341,7 +341,7 @@ public class bdx_CMhelper : MonoBehaviour
 
 		// Releases chips in proportion to the elapsed fraction of time, and stops early when the
 		// game state leaves 2.
-		while(val < time && bdx_GameRun.Self.CurrGameState == 2)
+		while(val < time && GameRun.Self.CurrGameState == 2)
 		{
 			val = Time.time - bTime;
 			smoothval = val / time;

@@ -1,0 +1,9 @@
+public enum EffectNameIndex
+{
+    CurrPai = 0,
+    Chi,
+    Peng,
+    Gang,
+    Hu,
+    Huang,
+}

@@ -1,0 +1,5 @@
+public enum PlayerState
+{
+    WAIT = 0,
+    READY = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 当前房间
+/// </summary>
+public static class Room
+{
+    public static CurrRoomInfo currRoomInfo = new CurrRoomInfo();
+}

@@ -1,0 +1,8 @@
+public enum SoundType
+{
+    backSound,
+    majiangSound,
+    deskSound,
+    uiSound,
+    effectSound,
+}
