@@ -29,7 +29,14 @@ public class GameScene
         effect.prfEffect = new GameObject[effects.Length];
         for (int i = 0; i < effects.Length; i++) { effect.prfEffect[i] = Make("eff" + effects[i], prefabs); }
         effect.KeyPoint = new Transform[5];
-        for (int i = 0; i < 5; i++) { effect.KeyPoint[i] = Make("key" + i, effect.transform).transform; }
+        // 四个座位的位置, 再加桌子中间
+        float[] keyX = new float[] { 0, 10, 0, -10, 0 };
+        float[] keyZ = new float[] { -10, 0, 10, 0, 0 };
+        for (int i = 0; i < 5; i++)
+        {
+            effect.KeyPoint[i] = Make("key" + i, effect.transform).transform;
+            effect.KeyPoint[i].localPosition = new Vector3(keyX[i], 0, keyZ[i]);
+        }
 
         Make("Camera", null, typeof(Camera), typeof(Animation), typeof(CameraAni));
         cameraYingzi shadow = Make("Shadow", null, typeof(Camera), typeof(cameraYingzi)).GetComponent<cameraYingzi>();

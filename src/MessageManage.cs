@@ -20,7 +20,10 @@ public class MessageManage : MonoBehaviour
 
     void Start()
     {
-        input = new TcpClient(Host, Port).GetStream();
+        TcpClient client = new TcpClient(Host, Port);
+        //小帧马上发出, 不等对方确认
+        client.NoDelay = true;
+        input = client.GetStream();
         conn = input;
         Thread reader = new Thread(new ThreadStart(ReadLoop));
         reader.IsBackground = true;

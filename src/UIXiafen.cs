@@ -398,6 +398,7 @@ public class UISuanfen : PaiArr
             if(PaiArr.CurrDachupai != null)
             {
             	HuNameLable[curroptplay].text = GameString.cnString.Sf_fangpao;
+            	HuNameLable[sf.WinnerIndex].text = sf.HuName;
             	// The byte sum can wrap past 255, which would produce a much smaller rocket count.
             	countpaonum = (byte)(GetPlayPaoNum[sf.WinnerIndex] + GetPlayPaoNum[curroptplay]);
             }

@@ -334,7 +334,7 @@ public class bdx_CMhelper : MonoBehaviour
 	IEnumerator potmoveto(List<bdx_Couma> potcm, Transform Totran, float time)
 	{
 		int leng = potcm.Count;
-		int index = 0;
+		int index = -1;
 		float val = 0f;
 		float smoothval = 0;
 		float bTime = Time.time;

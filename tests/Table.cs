@@ -19,6 +19,7 @@ public class Table : IDisposable
     TcpListener listener;
     NetworkStream stream;
     List<MessageDate> received = new List<MessageDate>();
+    int arrived;
 
     public Table() : this(1024, 768)
     {
@@ -31,9 +32,13 @@ public class Table : IDisposable
         Screen.SetResolution(width, height, false);
         listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
+        MessageLogic.event_MessageArrivaled += Arrived;
         GameScene.Load(IPAddress.Loopback.ToString(), ((IPEndPoint)listener.LocalEndpoint).Port);
         Engine.Step(1f / 30f);
-        stream = listener.AcceptTcpClient().GetStream();
+        TcpClient client = listener.AcceptTcpClient();
+        // small frames go out at once (no wait for the delayed ack), so Send's sleep is enough
+        client.NoDelay = true;
+        stream = client.GetStream();
         Thread reader = new Thread(Read);
         reader.IsBackground = true;
         reader.Start();
@@ -54,6 +59,11 @@ public class Table : IDisposable
                 }
             }
         }
+    }
+
+    void Arrived(MessageDate msg)
+    {
+        arrived++;
     }
 
     void Read()
@@ -96,7 +106,13 @@ public class Table : IDisposable
         byte[] frame = body.ToArray();
         stream.Write(BitConverter.GetBytes(frame.Length), 0, 4);
         stream.Write(frame, 0, frame.Length);
-        Thread.Sleep(20);
+        // frames with no time passing until the table has handed this message on, then a few more
+        int before = arrived;
+        for (int wait = 0; arrived == before && wait < 2000; wait++)
+        {
+            Thread.Sleep(1);
+            Engine.Step(0f);
+        }
         Run(0.1f);
     }
 

@@ -1,5 +1,5 @@
-// The host's part, no more: loads the table scene, runs its frames at 30 a second and takes commands from
-// standard input: send PATH METHOD [arg], call PATH Type.Method args, show PATH, wait SECONDS, quit.
+// The host's part, no more: args host port [width height]; loads the table scene on a screen of that size
+// (1024x768 if none), runs its frames at 30 a second and takes commands from standard input: send PATH METHOD [arg], call PATH Type.Method args, show PATH, wait SECONDS, quit.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,6 +13,7 @@ public class Program
 
     public static void Main(string[] args)
     {
+        if (args.Length > 3) { Screen.SetResolution(int.Parse(args[2]), int.Parse(args[3]), false); }
         GameScene.Load(args[0], int.Parse(args[1]));
         Thread reader = new Thread(ReadInput);
         reader.IsBackground = true;

@@ -196,7 +196,9 @@ public static class Engine
 
     private static void Render(GameObject g, string indent, StringBuilder text)
     {
-        text.Append(indent + g.name + (g.activeSelf ? " [on]\n" : " [off]\n"));
+        // 缩放不是 1 时写在对象行上 (界面的比例和底板宽度)
+        string scale = g.transform.localScale == Vector3.one ? "" : " scale=" + g.transform.localScale;
+        text.Append(indent + g.name + (g.activeSelf ? " [on]" : " [off]") + scale + "\n");
         foreach (Component c in g.components)
         {
             if (c is Transform) { continue; }
