@@ -17,9 +17,8 @@ public class GameScene
         manage.Host = host;
         manage.Port = port;
 
-        GameObject run = Make("GameRun", null, typeof(DeskPai), typeof(HandsPai), typeof(DachuPai), typeof(CpgPai),
+        Make("GameRun", null, typeof(DeskPai), typeof(HandsPai), typeof(DachuPai), typeof(CpgPai),
             typeof(BuhuaPai), typeof(Animation), typeof(GameRun));
-        run.GetComponent<GameRun>().deskMian = new Material();
 
         Make("Sound", null, typeof(SoundHelper));
         Make("Colors", null, typeof(bdx_ChangeCol)).GetComponent<bdx_ChangeCol>().AllMesh = new Mesh[] { Named(new Mesh(), "mesh0"), Named(new Mesh(), "mesh1"), Named(new Mesh(), "mesh2") };
@@ -49,7 +48,6 @@ public class GameScene
         Transform main = Make("MainOper", ui, typeof(UIMainOper)).transform;
         Make("ready", main);
         Make("continue", main);
-        Make("score", main);
         Transform oper = Make("OperHelper", ui, typeof(UIOperHelper)).transform;
         Make("peng", oper);
         Make("gang", oper);

@@ -29,8 +29,7 @@ public class PaiArr : MonoBehaviour
 
     protected void setLaiziFlgToPai(Majiang mj)
     {
-        List<byte> laizi = GameRun.Self.LaiziArr;
-        mj.Laizi = (laizi != null) && laizi.Contains(mj.PaiVal);
+        mj.Laizi = GameRun.Self.LaiziArr.Contains(mj.PaiVal);
     }
 
     protected void SetPai(Majiang mj, byte val, bool show)

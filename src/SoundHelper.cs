@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class SoundHelper : MonoBehaviour
 {
-    public string LastSound;
-
     private AudioSource[] channels;
     private float[] fadeTo;
     private int[] fadeFrames;
@@ -56,7 +54,6 @@ public class SoundHelper : MonoBehaviour
         AudioSource source = channels[(int)type];
         source.clip = clip;
         source.Play();
-        LastSound = name;
     }
 
     public void SetSmoothSound(SoundType type, float volume, int frames)

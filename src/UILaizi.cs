@@ -28,16 +28,8 @@ public class UILaizi : MonoBehaviour
 
     public void ShowLaizi()
     {
-        string text = "";
-        if (GameRun.Self.LaiziArr != null)
-        {
-            foreach (byte pai in GameRun.Self.LaiziArr)
-            {
-                text += (text.Length > 0 ? " " : "") + pai.ToString();
-            }
-        }
-        lbLaizi.text = text;
-        lbLaizi.enabled = text.Length > 0;
+        lbLaizi.text = string.Join(" ", GameRun.Self.LaiziArr);
+        lbLaizi.enabled = GameRun.Self.LaiziArr.Count > 0;
     }
 
     public void SetBeilv(int n)

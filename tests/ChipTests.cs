@@ -24,15 +24,8 @@ public class ChipTests
         return string.Join(",", v);
     }
 
-    // 本家坐庄开局: 状态 2
-    static void Deal(Table t)
-    {
-        t.SeatFour(1);
-        List<object> v = new List<object>();
-        foreach (byte b in new byte[] { 0, 0, 3, 4, 0, 0, 0, 14, 9, 1, 5, 2, 8, 3, 7, 4, 6, 5, 1, 9, 2, 3 }) { v.Add(b); }
-        t.Send(4, 10, v.ToArray());
-        t.Run(7f);
-    }
+    // 本家坐庄开局 (状态 2) 的牌
+    static byte[] tiles = { 9, 1, 5, 2, 8, 3, 7, 4, 6, 5, 1, 9, 2, 3 };
 
     [Fact]
     public void PotsShowBetsAndClear()
@@ -69,7 +62,7 @@ public class ChipTests
     {
         using (Table t = new Table())
         {
-            if (hand) { Deal(t); }
+            if (hand) { t.Deal(0, tiles, 7f); }
             C.showpot();
             C.Zhuangindex = zhuang;
             Assert.Equal(turn, GameObject.Find("Chips/board").transform.rotation.eulerAngles.y);
@@ -176,7 +169,7 @@ public class ChipTests
     {
         using (Table t = new Table())
         {
-            Deal(t);
+            t.Deal(0, tiles, 7f);
             Assert.Null(GameRun.Self.GetFarLeftPai(2));
             t.Send(4, 21, (byte)2, (byte)11, (byte)41, (byte)0);
             t.Send(4, 21, (byte)2, (byte)11, (byte)42, (byte)0);

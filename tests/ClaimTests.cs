@@ -7,18 +7,6 @@ public class ClaimTests
     // seat 0's hand: three 1s, two 2s, three 3s, singles
     static byte[] hand = { 1, 1, 1, 2, 2, 3, 3, 3, 4, 5, 6, 7, 8, 9 };
 
-    // seat 0 is the dealer and gets these tiles (4_10), the deal runs through
-    static Table Deal()
-    {
-        Table t = new Table();
-        t.SeatFour(1);
-        List<object> v = new List<object> { (byte)0, (byte)0, (byte)3, (byte)4, (byte)0, (byte)0, (byte)0, (byte)14 };
-        foreach (byte b in hand) { v.Add(b); }
-        t.Send(4, 10, v.ToArray());
-        t.Run(7);
-        return t;
-    }
-
     static void Act(Table t, int seat, PaiOper oper, int pai)
     {
         t.Send(4, 21, (byte)seat, (byte)oper, (byte)pai, (byte)0);
@@ -37,20 +25,12 @@ public class ClaimTests
         t.Send(4, 22, (byte)0, (byte)1, 0L, 0L, 0L);
     }
 
-    // frames 4_scmd sent, waiting (busy machine) for n
-    static List<MessageDate> Sent(Table t, int scmd, int n)
-    {
-        List<MessageDate> sent = t.Sent(4, scmd);
-        for (int i = 0; i < 100 && sent.Count < n; i++) { sent = t.Sent(4, scmd); }
-        return sent;
-    }
-
     // clicks a button, returns the 4_21 it sent: operation and tile
     static string Click(Table t, string butt)
     {
         int n = t.Sent(4, 21).Count + 1;
         GameObject.Find("UI/OperHelper").SendMessage("sm_click_" + butt);
-        MessageDate m = Sent(t, 21, n)[n - 1];
+        MessageDate m = t.Sent(4, 21, n)[n - 1];
         m.ReadByte();
         return (PaiOper)m.ReadByte() + " " + m.ReadByte();
     }
@@ -67,22 +47,18 @@ public class ClaimTests
         return s.Trim();
     }
 
-    static Majiang Pai(string name)
-    {
-        return Table.Get<Majiang>("GameRun/" + name);
-    }
-
     static int InHand(int seat)
     {
         int n = 0;
-        for (int i = 0; i < 14; i++) { n += Pai("hand" + seat + "_" + i).Visible ? 1 : 0; }
+        for (int i = 0; i < 14; i++) { n += Table.Tile("hand" + seat + "_" + i).Visible ? 1 : 0; }
         return n;
     }
 
     // seat 3 draws (left tiles in the wall) and discards val
     static Table Discarded(int val, int left)
     {
-        Table t = Deal();
+        Table t = new Table();
+        t.Deal(0, hand, 7);
         Draw(t, 3, PaiOper.OPER_ZIMO, 30, left);
         Act(t, 3, PaiOper.OPER_CHUPAI, val);
         return t;
@@ -94,7 +70,7 @@ public class ClaimTests
         using (Table t = Discarded(1, 50))
         {
             Assert.Equal("peng gang guo", Buttons());
-            Assert.Single(Sent(t, 22, 1));
+            Assert.Single(t.Sent(4, 22, 1));
             May(t);
             Assert.Equal("peng gang hu guo", Buttons());
             int[] sent = { 5, 6, 14, 18 };
@@ -116,16 +92,17 @@ public class ClaimTests
         using (Table t = Discarded(val, left))
         {
             Assert.Equal(buttons, Buttons());
-            Assert.Single(Sent(t, 22, 1));
+            Assert.Single(t.Sent(4, 22, 1));
         }
     }
 
     [Fact]
     public void OwnTurnOffersGangs()
     {
-        using (Table t = Deal())
+        using (Table t = new Table())
         {
-            Pai("hand0_0").SendMessage("OnClick");
+            t.Deal(0, hand, 7);
+            Table.Tile("hand0_0").SendMessage("OnClick");
             Act(t, 0, PaiOper.OPER_CHUPAI, 9);
             Draw(t, 0, PaiOper.OPER_ZIMO, 3, 50);
             Assert.Equal("gang guo", Buttons());
@@ -134,7 +111,7 @@ public class ClaimTests
             Act(t, 3, PaiOper.OPER_CHUPAI, 1);
             Act(t, 0, PaiOper.OPER_PENG, 1);
             Assert.Equal("gang guo", Buttons());
-            Assert.Equal(2, Sent(t, 22, 2).Count);
+            Assert.Equal(2, t.Sent(4, 22, 2).Count);
             Assert.Equal("OPER_BGANG 1", Click(t, "gang"));
         }
     }
@@ -142,27 +119,28 @@ public class ClaimTests
     [Fact]
     public void OtherSeatsMeld()
     {
-        using (Table t = Deal())
+        using (Table t = new Table())
         {
+            t.Deal(0, hand, 7);
             Draw(t, 1, PaiOper.OPER_ZIMO, 30, 50);
             Act(t, 1, PaiOper.OPER_CHUPAI, 20);
             Act(t, 2, PaiOper.OPER_PENG, 20);
             Assert.Equal(11, InHand(2));
-            Assert.True(Pai("cpg2_2").Visible && Pai("cpg2_0").PaiVal == 20 && !Pai("cpg2_3").Visible && !Pai("out1_0").Visible);
+            Assert.True(Table.Tile("cpg2_2").Visible && Table.Tile("cpg2_0").PaiVal == 20 && !Table.Tile("cpg2_3").Visible && !Table.Tile("out1_0").Visible);
             Assert.NotNull(GameObject.Find("effPeng"));
             Act(t, 2, PaiOper.OPER_CHUPAI, 21);
             Act(t, 1, PaiOper.OPER_MGANG, 21);
             Act(t, 1, PaiOper.OPER_AGANG, 22);
             Assert.Equal(6, InHand(1));
-            Assert.True(Pai("cpg1_3").Visible && !Pai("cpg1_3").TurnRound && Pai("cpg1_6").TurnRound && !Pai("cpg1_7").TurnRound);
+            Assert.True(Table.Tile("cpg1_3").Visible && !Table.Tile("cpg1_3").TurnRound && Table.Tile("cpg1_6").TurnRound && !Table.Tile("cpg1_7").TurnRound);
             Draw(t, 2, PaiOper.OPER_ZIMO, 30, 48);
             Act(t, 2, PaiOper.OPER_BGANG, 20);
-            Assert.True(Pai("cpg2_3").Visible);
-            Assert.Equal(3, Sent(t, 22, 3).Count);
+            Assert.True(Table.Tile("cpg2_3").Visible);
+            Assert.Equal(3, t.Sent(4, 22, 3).Count);
             May(t);
             Assert.Equal("OPER_HU 0", Click(t, "hu"));
             Act(t, 3, PaiOper.OPER_BUHUA, 40);
-            Assert.True(Pai("hua3_0").Visible && Pai("hua3_0").PaiVal == 40);
+            Assert.True(Table.Tile("hua3_0").Visible && Table.Tile("hua3_0").PaiVal == 40);
         }
     }
 

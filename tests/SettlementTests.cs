@@ -10,8 +10,6 @@ public class SettlementTests
 
     static bool Shown() { return Table.Get<UITweener>("UI/Suanfen").shown; }
 
-    static Majiang Tile(string path) { return Table.Get<Majiang>(path); }
-
     static object[] Bs(params int[] v)
     {
         object[] o = new object[v.Length];
@@ -72,17 +70,17 @@ public class SettlementTests
             t.SeatFour(1);
             Msg(t, 100, (byte)1);
             Win(t, false);
-            Majiang mj = Tile("GameRun/hand2_1");
-            Assert.True(mj.PaiVal == 22 && mj.Daopai && !mj.TurnRound && Tile("GameRun/hand1_1").Daopai);
-            Assert.True(Tile("GameRun/cpg1_0").PaiVal == 25 && !Tile("GameRun/cpg1_0").TurnRound);
+            Majiang mj = Table.Tile("hand2_1");
+            Assert.True(mj.PaiVal == 22 && mj.Daopai && !mj.TurnRound && Table.Tile("hand1_1").Daopai);
+            Assert.True(Table.Tile("cpg1_0").PaiVal == 25 && !Table.Tile("cpg1_0").TurnRound);
             Assert.Equal("hu1", Table.Get<Animation>("Camera").clip);
             Assert.True(Shown());
             for (int i = 0; i < 4; i++) { Assert.Equal("p" + i, Text("user" + i + "/lbname")); }
             Assert.Equal("碰碰胡", Text("user1/huName"));
             Assert.Equal("放炮", Text("user2/huName"));
-            Assert.True(Tile(S + "HandPai/t0").PaiVal == 1 && Tile(S + "HandPai/t13").PaiVal == 7);
-            Assert.True(Tile(S + "CpgPai/t2").TurnRound && !Tile(S + "CpgPai/t3").TurnRound && Tile(S + "CpgPai/t3").PaiVal == 25);
-            Assert.True(Tile(S + "CpgPai/t6").PaiVal == 5 && !Tile(S + "CpgPai/t7").Visible);
+            Assert.True(Table.Get<Majiang>(S + "HandPai/t0").PaiVal == 1 && Table.Get<Majiang>(S + "HandPai/t13").PaiVal == 7);
+            Assert.True(Table.Get<Majiang>(S + "CpgPai/t2").TurnRound && !Table.Get<Majiang>(S + "CpgPai/t3").TurnRound && Table.Get<Majiang>(S + "CpgPai/t3").PaiVal == 25);
+            Assert.True(Table.Get<Majiang>(S + "CpgPai/t6").PaiVal == 5 && !Table.Get<Majiang>(S + "CpgPai/t7").Visible);
             t.Run(4f);
             Assert.Equal("平胡", Text("user1/uiFen0/Label0"));
             Assert.Equal("2个", Text("user1/uiFen1/Label1"));
@@ -130,10 +128,10 @@ public class SettlementTests
             t.SeatFour(1);
             LeftPai(t);
             Msg(t, 50, (byte)2);
-            Assert.True(Tile("GameRun/hand0_1").To3D);
+            Assert.True(Table.Tile("hand0_1").To3D);
             Assert.NotNull(GameObject.Find("effHuang"));
             t.Run(6f);
-            for (int i = 0; i < 4; i++) { Assert.True(Tile("GameRun/hand" + i + "_1").Daopai); }
+            for (int i = 0; i < 4; i++) { Assert.True(Table.Tile("hand" + i + "_1").Daopai); }
             Assert.False(Shown());
         }
     }
@@ -150,7 +148,7 @@ public class SettlementTests
             t.Send(3, 2, (byte)4, (byte)0, 1, 0, 10, overState, "desk");
             Msg(t, 21, Bs(2, 1, 5, 0));
             Msg(t, 100, (byte)2);
-            Assert.False(Tile("GameRun/out2_0").Visible);
+            Assert.False(Table.Tile("out2_0").Visible);
             Assert.Equal(overState == 0, Table.Active("UI/MainOper/continue"));
         }
     }
@@ -169,12 +167,12 @@ public class SettlementTests
             v.Add(2);
             v.AddRange(Bs(4, 1, 0, 2, 0));
             Msg(t, 60, v.ToArray());
-            Assert.True(Tile("GameRun/hand0_10").PaiVal == 3 && Tile("GameRun/hand1_10").Visible && !Tile("GameRun/hand1_11").Visible);
-            Assert.True(Tile("GameRun/out1_0").PaiVal == 9 && Tile("GameRun/out2_0").PaiVal == 17 && !Tile("GameRun/out2_1").Visible);
-            Assert.True(Tile("GameRun/cpg0_0").PaiVal == 11 && Tile("GameRun/cpg0_2").Visible && !Tile("GameRun/cpg0_3").Visible);
-            Assert.True(Tile("GameRun/cpg1_2").TurnRound && !Tile("GameRun/cpg1_3").TurnRound && Tile("GameRun/cpg1_3").Visible);
+            Assert.True(Table.Tile("hand0_10").PaiVal == 3 && Table.Tile("hand1_10").Visible && !Table.Tile("hand1_11").Visible);
+            Assert.True(Table.Tile("out1_0").PaiVal == 9 && Table.Tile("out2_0").PaiVal == 17 && !Table.Tile("out2_1").Visible);
+            Assert.True(Table.Tile("cpg0_0").PaiVal == 11 && Table.Tile("cpg0_2").Visible && !Table.Tile("cpg0_3").Visible);
+            Assert.True(Table.Tile("cpg1_2").TurnRound && !Table.Tile("cpg1_3").TurnRound && Table.Tile("cpg1_3").Visible);
             int wall = 0;
-            for (int i = 0; i < 136; i++) { wall += Tile("GameRun/wall" + i / 34 + "_" + i % 34).Visible ? 1 : 0; }
+            for (int i = 0; i < 136; i++) { wall += Table.Tile("wall" + i / 34 + "_" + i % 34).Visible ? 1 : 0; }
             Assert.Equal(60, wall);
             Assert.True(Table.Get<UISlicedSprite>("UI/OptButt/paoeff2/pao1").enabled);
             Assert.False(Table.Get<UISlicedSprite>("UI/OptButt/paoeff2/pao2").enabled);

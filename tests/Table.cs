@@ -134,15 +134,28 @@ public class Table : IDisposable
     public List<MessageDate> Sent(int cmd, int scmd)
     {
         Thread.Sleep(20);
-        List<MessageDate> found = new List<MessageDate>();
-        lock (received)
+        return Sent(cmd, scmd, 0);
+    }
+
+    /// <summary>
+    /// As Sent(cmd, scmd), once count of them have come: frames with no time passing meanwhile, up to ~2 s.
+    /// </summary>
+    public List<MessageDate> Sent(int cmd, int scmd, int count)
+    {
+        for (int wait = 0; ; wait++)
         {
-            foreach (MessageDate msg in received)
+            List<MessageDate> found = new List<MessageDate>();
+            lock (received)
             {
-                if (msg.MessageCmd == cmd && msg.MessageSCmd == scmd) { found.Add(msg); }
+                foreach (MessageDate msg in received)
+                {
+                    if (msg.MessageCmd == cmd && msg.MessageSCmd == scmd) { found.Add(msg); }
+                }
             }
+            if (found.Count >= count || wait == 2000) { return found; }
+            Thread.Sleep(1);
+            Engine.Step(0f);
         }
-        return found;
     }
 
     public static T Get<T>(string path) where T : Component
@@ -153,6 +166,11 @@ public class Table : IDisposable
     public static bool Active(string path)
     {
         return GameObject.Find(path).activeInHierarchy;
+    }
+
+    public static Majiang Tile(string name)
+    {
+        return Get<Majiang>("GameRun/" + name);
     }
 
     /// <summary>
@@ -166,6 +184,20 @@ public class Table : IDisposable
         {
             Send(3, 3, (byte)site, (byte)1, 1000 + site, "p" + site, 5000L, 20L, 7000L, "head" + site, (byte)site, (byte)0);
         }
+    }
+
+    /// <summary>
+    /// SeatFour(1), then 4_10 to this seat: dice 3 and 4, the first 14 tiles if it is the dealer, else 13; runs that long.
+    /// </summary>
+    public void Deal(int dealer, byte[] tiles, float seconds)
+    {
+        SeatFour(1);
+        int count = dealer == 0 ? 14 : 13;
+        List<object> values = new List<object>();
+        foreach (byte b in new byte[] { 0, (byte)dealer, 3, 4, 0, 0, 0, (byte)count }) { values.Add(b); }
+        for (int i = 0; i < count; i++) { values.Add(tiles[i]); }
+        Send(4, 10, values.ToArray());
+        Run(seconds);
     }
 
     public void Dispose()

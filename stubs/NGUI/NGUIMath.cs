@@ -1,5 +1,4 @@
 // Small replacement for the UI kit: not the kit. Widget bounds measured in plain units.
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -10,7 +9,7 @@ public static class NGUIMath
     {
         Vector3 min = Vector3.zero, max = Vector3.zero;
         bool any = false;
-        foreach (UIWidget w in Widgets(content))
+        foreach (UIWidget w in content.GetComponentsInChildren<UIWidget>())
         {
             Vector3 size = new Vector3(w.transform.localScale.x, w.transform.localScale.y, 0);
             UILabel label = w as UILabel;
@@ -27,12 +26,4 @@ public static class NGUIMath
         return bounds;
     }
 
-    // content 子树里的控件 (启用与否都算), 每个对象一个
-    private static List<UIWidget> Widgets(Transform t)
-    {
-        List<UIWidget> list = new List<UIWidget>();
-        if (t.GetComponent<UIWidget>() != null) { list.Add(t.GetComponent<UIWidget>()); }
-        for (int i = 0; i < t.childCount; i++) { list.AddRange(Widgets(t.GetChild(i))); }
-        return list;
-    }
 }

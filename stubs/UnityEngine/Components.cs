@@ -159,7 +159,6 @@ public class AudioSource : Behaviour
     public bool loop;
 
     public void Play() { lastPlayed = clip; }
-    public void PlayOneShot(AudioClip oneShot) { lastPlayed = oneShot; }
 }
 
 public class Shader : Object { }

@@ -38,7 +38,6 @@ public static class Engine
     public static void Step(float seconds)
     {
         frame++;
-        Time.deltaTime = seconds;
         Time.time += seconds;
         bool started = true;
         while (started)

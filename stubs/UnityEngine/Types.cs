@@ -57,7 +57,6 @@ public static class Mathf
     public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
     public static float Min(float a, float b) { return Math.Min(a, b); }
     public static float Max(float a, float b) { return Math.Max(a, b); }
-    public static int RoundToInt(float f) { return (int)Math.Round(f); }
     internal static string Show(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
 }
 
@@ -71,18 +70,12 @@ public static class Random
 public static class Time
 {
     public static float time { get; internal set; }
-    public static float deltaTime { get; internal set; }
 }
 
 public static class Screen
 {
     public static int width = 1024, height = 768;
     public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
-}
-
-public static class Debug
-{
-    public static void Log(object message) { Console.WriteLine(message); }
 }
 
 public class WaitForSeconds
