@@ -222,6 +222,7 @@ public static class Engine
     {
         if (value is string) { text.Append(" " + name + "=\"" + value + "\""); }
         else if (value is float) { text.Append(" " + name + "=" + Mathf.Show((float)value)); }
+        else if (value is Object) { text.Append(" " + name + "=" + ((Object)value).name); }
         else if (value is bool || value is Enum || value is Vector2 || value is Vector3 || value is Color32 || (value != null && value.GetType().IsPrimitive))
         {
             text.Append(" " + name + "=" + value);

@@ -10,6 +10,8 @@ public class Object
 {
     public string name;
 
+    public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
     public static Object Instantiate(Object original)
     {
         GameObject source = original as GameObject;

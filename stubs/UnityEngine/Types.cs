@@ -35,6 +35,7 @@ public struct Quaternion
     public static readonly Quaternion identity = new Quaternion();
     public static Quaternion Euler(Vector3 e) { Quaternion q = new Quaternion(); q.eulerAngles = e; return q; }
     public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
+    public override string ToString() { return "euler" + eulerAngles; }
 }
 
 public struct Color32
