@@ -168,18 +168,9 @@ class GameServer
         }
     }
 
+    // 读满 buf; 连接关闭时 false
     static bool ReadAll(byte[] buf)
     {
-        int got = 0;
-        while (got < buf.Length)
-        {
-            int n = stream.Read(buf, got, buf.Length - got);
-            if (n <= 0)
-            {
-                return false;
-            }
-            got += n;
-        }
-        return true;
+        return stream.ReadAtLeast(buf, buf.Length, false) == buf.Length;
     }
 }
