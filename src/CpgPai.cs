@@ -15,7 +15,9 @@ public class CpgPai : PaiArr
 
     public void ShowOper(byte seat, PaiOper oper, byte pai)
     {
-        Add(seat, oper, pai);
+        int m = Add(seat, oper, pai);
+        // 补杠加上的那张开着, 别家能抢杠胡
+        if (oper == PaiOper.OPER_BGANG) { Open(pais[seat][m * 4 + 3], seat); }
         if (oper != PaiOper.OPER_PENG)
         {
             showUserFen.Self.ShowOper(oper, seat, UISuanfen.Self.CurrOptPlay);
@@ -23,7 +25,7 @@ public class CpgPai : PaiArr
     }
 
     // 补杠用这家碰的那组, 否则第一个空组
-    void Add(int seat, PaiOper oper, byte pai)
+    int Add(int seat, PaiOper oper, byte pai)
     {
         int m = -1;
         for (int i = 3; i >= 0; i--)
@@ -40,6 +42,7 @@ public class CpgPai : PaiArr
             }
         }
         Meld(seat, m, oper, pai);
+        return m;
     }
 
     // 碰3张, 杠4张, 暗杠前三张扣着; OPER_NULL 收起这组

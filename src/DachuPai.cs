@@ -17,14 +17,6 @@ public class DachuPai : PaiArr
         Open(mj, seat);
     }
 
-    // 这张还能被碰杠胡, 放上标记
-    void Open(Majiang mj, byte seat)
-    {
-        CurrDachupai = mj;
-        EffectHelper.Self.ShowCurrDachu(mj.transform);
-        UISuanfen.Self.CurrOptPlay = seat;
-    }
-
     public void Mid2Desk()
     {
         CurrDachupai = null;

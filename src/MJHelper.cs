@@ -97,7 +97,7 @@ public class MJHelper
         GameMsg.Self.SendMsg_4_22();
     }
 
-    // 抢杠: 别家补杠时没有开着的打出牌 (tile 为 null)
+    // 抢杠: tile 是别家补杠加上的那张, 已被摸牌收起时为 null
     public void CheckOperQG(Majiang tile)
     {
         Clear((tile != null) ? tile.PaiVal : (byte)0);

@@ -27,6 +27,14 @@ public class PaiArr : MonoBehaviour
         }
     }
 
+    // 这张还能被碰杠胡, 放上标记
+    protected void Open(Majiang mj, byte seat)
+    {
+        CurrDachupai = mj;
+        EffectHelper.Self.ShowCurrDachu(mj.transform);
+        UISuanfen.Self.CurrOptPlay = seat;
+    }
+
     protected void setLaiziFlgToPai(Majiang mj)
     {
         mj.Laizi = GameRun.Self.LaiziArr.Contains(mj.PaiVal);

@@ -138,7 +138,7 @@ public class ClaimTests
             Assert.True(Table.Tile("cpg2_3").Visible);
             Assert.Equal(3, t.Sent(4, 22, 3).Count);
             May(t);
-            Assert.Equal("OPER_HU 0", Click(t, "hu"));
+            Assert.Equal("OPER_HU 20", Click(t, "hu"));
             Act(t, 3, PaiOper.OPER_BUHUA, 40);
             Assert.True(Table.Tile("hua3_0").Visible && Table.Tile("hua3_0").PaiVal == 40);
         }
