@@ -16,8 +16,8 @@ public class GameMsg : MonoBehaviour
 
     void Start()
     {
-        // Handlers are subscribed here and removed when a clear-game event arrives, so each Start
-        // without a matching clear adds another subscription.
+        // Handlers are subscribed here and removed when a clear-game event arrives or this object
+        // is destroyed, so each Start without a matching clear adds another subscription.
         self = this;
 
         MessageLogic.event_MessageArrivaled += DealGameMsg;
@@ -29,6 +29,10 @@ public class GameMsg : MonoBehaviour
     {
         MessageLogic.event_MessageArrivaled -= DealGameMsg;
         MessageLogic.event_ClearGame -= MessageLogic_event_ClearGame;
+    }
+    void OnDestroy()
+    {
+        MessageLogic_event_ClearGame();
     }
 
     void DealGameMsg(MessageDate msg)
@@ -233,21 +237,20 @@ public class GameMsg : MonoBehaviour
         {
             byte pp;
             int i1, i2;
-            // 100 random swaps of two wall positions. For example, with wallPaiNum 136 and rolls
-            // 57 and 140, the swapped positions are 57 and 4. A wallPaiNum of 0 makes the modulo
-            // throw.
+            // 100 random swaps of two wall positions, each from 0 to wallPaiNum - 1. A wallPaiNum
+            // of 0 makes the modulo throw.
             for (int i = 0; i < 100; i++)//摸牌次数
             {
-                i1 = UnityEngine.Random.Range(1, 100);
+                i1 = UnityEngine.Random.Range(0, wallPaiNum);
                 i1 = i1 % wallPaiNum;
-                i2 = UnityEngine.Random.Range(1, 100);
+                i2 = UnityEngine.Random.Range(0, wallPaiNum);
                 i2 = i2 % wallPaiNum;
                 pp = wallPai[i1];
                 wallPai[i1] = wallPai[i2];
                 wallPai[i2] = pp;
             }
-            GameRun.Self.G_Begin(startLogicIndex, d, wallPai);
         }
+        GameRun.Self.G_Begin(startLogicIndex, d, wallPai);
     }
     private void DealMsg_4_12(MessageDate msg)
     {
@@ -323,9 +326,8 @@ public class GameMsg : MonoBehaviour
     private void DealMsg_4_49(MessageDate msg)//剩余牌以及抠牌
     {
         byte PlayersPaiNum = msg.ReadByte();
-        // The array is sized by the count but indexed by logical player, so the logical indices
-        // must stay below PlayersPaiNum.
-        List<byte>[] PlayersPai = new List<byte>[PlayersPaiNum];
+        // Indexed by logical player; a player left out of the message stays null.
+        List<byte>[] PlayersPai = new List<byte>[4];
         for (byte i = 0; i < PlayersPaiNum; i++)
         {
             byte playerIndex = Desk.GetPlayerIndexBySiteId(msg.ReadByte());
@@ -356,7 +358,7 @@ public class GameMsg : MonoBehaviour
             WallPai.Add(msg.ReadByte());
         }
         byte MingGangNum = msg.ReadByte();
-        List<byte>[] MingGangDate = new List<byte>[MingGangNum];
+        List<byte>[] MingGangDate = new List<byte>[4];
         for (byte i = 0; i < MingGangNum; i++)
         {
             byte playerIndex = Desk.GetPlayerIndexBySiteId(msg.ReadByte());

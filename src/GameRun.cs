@@ -77,6 +77,10 @@ public class GameRun : MonoBehaviour
         MessageLogic.event_DeskPlayerChangeInfo -= MessageLogic_event_DeskPlayerChangeInfo;
         MessageLogic.event_ClearGame -= MessageLogic_event_ClearGame;
     }
+    void OnDestroy()
+    {
+        MessageLogic_event_ClearGame();
+    }
 
     void MessageLogic_event_DecodeMsg_2_11(int ret, int opt, CurrRoomInfo roomInfo, string desc)
     {

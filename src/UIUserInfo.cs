@@ -83,6 +83,10 @@ public class UIUserInfo : MonoBehaviour
 		UIPad.initScreenEvents -= UIPad_initScreenEvents;
 		MessageLogic.event_ClearGame -= MessageLogic_event_ClearGame;
 	}
+	void OnDestroy()
+	{
+		MessageLogic_event_ClearGame();
+	}
 
 	void UIPad_initScreenEvents (ScreenType stype)
 	{

@@ -144,6 +144,10 @@ public class UISuanfen : PaiArr
         MessageLogic.event_Score -= MessageLogic_event_Score;
         MessageLogic.event_ClearGame -= MessageLogic_event_ClearGame;
     }
+    void OnDestroy()
+    {
+        MessageLogic_event_ClearGame();
+    }
 
 	void UIPad_initScreenEvents(ScreenType stype)
 	{
@@ -532,11 +536,11 @@ public class UISuanfen : PaiArr
                 {
                     // Scores arrive signed; the absolute value is counted up and the sign comes
                     // from the prefix, "+" for the winner and "-" for everyone else.
-                    StartCoroutine(numberAni(defen[i], 0, (long)Mathf.Abs(sf.defenlong[i]), "+", 2.2f));
+                    StartCoroutine(numberAni(defen[i], 0, System.Math.Abs(sf.defenlong[i]), "+", 2.2f));
                 }
                 else
                 {
-                    StartCoroutine(numberAni(defen[i], 0, (long)Mathf.Abs(sf.defenlong[i]), "-", 2.2f));
+                    StartCoroutine(numberAni(defen[i], 0, System.Math.Abs(sf.defenlong[i]), "-", 2.2f));
                 }
                 defen[i].bColor = blosedefen;
                 defen[i].eColor = elosedefen;

@@ -347,7 +347,7 @@ public class bdx_CMhelper : MonoBehaviour
 			smoothval = val / time;
 			int num = 0;
 			num = (int)(smoothval * leng);
-			for(int i = 0; i < num; i++)
+			for(int i = index + 1; i < num; i++)
 			{
 				index++;
 				if(index < leng)

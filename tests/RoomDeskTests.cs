@@ -40,6 +40,9 @@ public class RoomDeskTests
             table.Run(0.15f);
             Assert.Equal(Vector3.one * centre, frame.localScale);
             Assert.Equal(Vector3.one * info, Table.Get<Transform>("UI/UserInfo").localScale);
+            // 没清局就销毁的界面不再收屏幕事件
+            Object.Destroy(GameObject.Find("UI"));
+            UIPad.ReSize();
         }
     }
 

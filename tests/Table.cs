@@ -187,14 +187,14 @@ public class Table : IDisposable
     }
 
     /// <summary>
-    /// SeatFour(1), then 4_10 to this seat: dice 3 and 4, the first 14 tiles if it is the dealer, else 13; runs that long.
+    /// SeatFour(1), then 4_10 to this seat with that dealer as banker: dice 3 and 4, the first 14 tiles if it is the dealer, else 13; runs that long.
     /// </summary>
     public void Deal(int dealer, byte[] tiles, float seconds)
     {
         SeatFour(1);
         int count = dealer == 0 ? 14 : 13;
         List<object> values = new List<object>();
-        foreach (byte b in new byte[] { 0, (byte)dealer, 3, 4, 0, 0, 0, (byte)count }) { values.Add(b); }
+        foreach (byte b in new byte[] { (byte)dealer, (byte)dealer, 3, 4, 0, 0, 0, (byte)count }) { values.Add(b); }
         for (int i = 0; i < count; i++) { values.Add(tiles[i]); }
         Send(4, 10, values.ToArray());
         Run(seconds);

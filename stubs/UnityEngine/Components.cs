@@ -8,8 +8,9 @@ public class Component : Object
 {
     internal GameObject go;
     internal bool started;
-    public GameObject gameObject { get { return go; } }
-    public Transform transform { get { return go.transform; } }
+    // 引擎里已销毁的组件一碰就抛异常
+    public GameObject gameObject { get { if (go.destroyed) { throw new MissingReferenceException(go.name); } return go; } }
+    public Transform transform { get { return gameObject.transform; } }
     public Collider collider { get { return go.GetComponent<Collider>(); } }
     public Animation animation { get { return go.GetComponent<Animation>(); } }
 

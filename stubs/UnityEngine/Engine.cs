@@ -56,12 +56,12 @@ public static class Engine
         }
         foreach (Coroutine r in routines.ToArray())
         {
-            if (r.owner.gameObject.destroyed) { routines.Remove(r); }
+            if (r.owner.go.destroyed) { routines.Remove(r); }
             if (routines.Contains(r) && r.frame < frame && Time.time >= r.until && Live(r.owner)) { Resume(r); }
         }
         foreach (Pending p in invokes.ToArray())
         {
-            if (p.owner.gameObject.destroyed) { invokes.Remove(p); }
+            if (p.owner.go.destroyed) { invokes.Remove(p); }
             else if (Time.time >= p.time && p.owner.gameObject.activeInHierarchy) { p.time += p.rate; Call(p.owner, p.method); }
         }
         foreach (Pending p in destroys.ToArray())
@@ -79,7 +79,7 @@ public static class Engine
 
     private static bool Live(MonoBehaviour b)
     {
-        return b.enabled && !b.gameObject.destroyed && b.gameObject.activeInHierarchy;
+        return b.enabled && !b.go.destroyed && b.gameObject.activeInHierarchy;
     }
 
     // 脚本按对象创建顺序; 给了对象就只要它上面启用的
@@ -178,8 +178,13 @@ public static class Engine
         destroys.Add(p);
     }
 
+    // 像引擎那样先给开始过的脚本发 OnDestroy
     internal static void Remove(GameObject g)
     {
+        foreach (Component c in g.components.ToArray())
+        {
+            if (c is MonoBehaviour && ((MonoBehaviour)c).started) { Call(c, "OnDestroy"); }
+        }
         g.destroyed = true;
         objects.Remove(g);
         for (int i = 0; i < g.transform.childCount; i++) { Remove(g.transform.GetChild(i).gameObject); }

@@ -88,6 +88,11 @@ public class WaitForSeconds
 [AttributeUsage(AttributeTargets.Field)]
 public class SerializeField : Attribute { }
 
+public class MissingReferenceException : Exception
+{
+    public MissingReferenceException(string name) : base("The object " + name + " has been destroyed.") { }
+}
+
 public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
 
 }
